@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the dothing string list as serialized data for this object.
+/// </summary>
+public class 场景脚本 : MonoBehaviour
+{
+
+    public string[] dothing;
+    string data1;
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

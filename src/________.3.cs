@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// What a receiver does when a ray reaches it, chosen by `style`.
+/// </summary>
+public class 接收处理器:MonoBehaviour
+{
+    public string style;
+    public GameObject door;
+    public void Process()
+    {
+        switch (style)
+        {
+            case "delete":
+                Destroy(gameObject);break;
+            case "light":
+                var t= GetComponent<光学元器件>().backLight.GetComponent<Light>();
+                if (t != null)
+                {
+                    t.spotAngle = 179;
+                    t.range = 20;
+                }
+                break;
+            case "door":
+                // "door" currently does nothing.
+                break;
+            default:
+                // Any other style opens the 传送 on this object.
+                GetComponent<传送>().isopening = true;
+                break;
+        }
+    }
+}
