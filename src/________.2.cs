@@ -7,7 +7,7 @@ using UnityEngine.Rendering;
 /// an integer.
 /// </summary>
 [RequireComponent(typeof(总控器))]
-public class 激光发射器 :MonoBehaviour
+public class 扇形激光发射器 :MonoBehaviour
 {
     public float maxDistance;
     public float 发射朝向;
