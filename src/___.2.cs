@@ -55,7 +55,7 @@ public class 追逐器 : MonoBehaviour
             }
             else
             {
-                if (distanceY < distanceX) direction = Vector2.left;
+                if (distanceX < 0) direction = Vector2.left;
                 else direction = Vector2.right;
             }
 
@@ -69,8 +69,8 @@ public class 追逐器 : MonoBehaviour
             }
             else if (distanceY < 0)
             {
-                if (distanceX < 0) alternativeDirection = direction != Vector2.down ? Vector2.down : Vector2.right;
-                else if (distanceX > 0) alternativeDirection = direction != Vector2.down ? Vector2.down : Vector2.left;
+                if (distanceX < 0) alternativeDirection = direction != Vector2.down ? Vector2.down : Vector2.left;
+                else if (distanceX > 0) alternativeDirection = direction != Vector2.down ? Vector2.down : Vector2.right;
                 else alternativeDirection = Vector2.zero;
             }
             else alternativeDirection = Vector2.zero;

@@ -57,8 +57,8 @@ public class 总控器 : MonoBehaviour
             }
         }
         else{move=false;}
-        if(Input.GetKey(KeyCode.Q)&&doing!="主页"){Quit();
-            视角.SetActive(true);mainRole.GetComponent<移动>().Reset();
+        if(Input.GetKey(KeyCode.Q)&&doing!="主页"){视角.SetActive(true);
+            Quit();mainRole.GetComponent<移动>().Reset();
             GameObject.Find("游戏物品").GetComponent<游戏存档>().Reset();
         }
         if(doing=="新游戏开始"){
@@ -67,7 +67,7 @@ public class 总控器 : MonoBehaviour
             游戏数据=new float[5]{0,1,0,0,0};
             Loading();
         }
-        if(doing=="游戏开始"){
+        if(doing=="游戏加载"){
             Loading();
         }
         if(doing!="主页"&&doing!="选择存档"){

@@ -17,7 +17,7 @@ public class 剧情显示 : MonoBehaviour
     public string thingname;
     string[] data1;
     int step;
-    int chosen;
+    int chosen = 1;
     float time;
     string text;
     int now;
@@ -111,7 +111,7 @@ public class 剧情显示 : MonoBehaviour
                 audio.clip = music[0];
                 audio.Play();
                 chosen--;
-                choose.transform.localPosition.Set(3.37f, -chosen * 0.28f - 0.13f, 0);
+                choose.transform.localPosition = new Vector3(3.37f, -chosen * 0.28f - 0.13f, 0);
             }
         if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S))
             if (chosen < chosennumber && choosing && step == 2)
@@ -119,7 +119,7 @@ public class 剧情显示 : MonoBehaviour
                 audio.clip = music[0];
                 audio.Play();
                 chosen++;
-                choose.transform.localPosition.Set(3.37f, -chosen * 0.28f - 0.13f, 0);
+                choose.transform.localPosition = new Vector3(3.37f, -chosen * 0.28f - 0.13f, 0);
             }
         if (Input.GetKeyDown(KeyCode.Space) && step == 2)
         {

@@ -55,7 +55,7 @@ public class 输入密码 : MonoBehaviour
             }
             number = string.Empty;
             text.text = string.Empty;
-            GetComponent<事件执行器>().work = true;
+            controll.work = true;
             GetComponent<Renderer>().enabled = false;
             enabled = false;
             child.SetActive(false);

@@ -128,10 +128,10 @@ public class 关卡数据 : MonoBehaviour
                 {
                     // 取“游戏数据.txt”
                     string str = File.ReadAllText(path + "/游戏数据.txt");
-                    // 游戏数据.txt holds "x,y#data", and the data's first three values are displayed
-                    // as play time h:m:s.
+                    // 游戏数据.txt holds "x,y#data", and the data's values 2 to 4 (hours, minutes,
+                    // seconds) are displayed as play time h:m:s.
                     string[] time1 = str.Split('#')[1].Split(',');
-                    introduction.text = ("\n\n\n\n\n\n\n\n\n游玩时间：" + time1[0] + ":" + time1[1] + ":" + time1[2]).Replace("\\n", "\n");
+                    introduction.text = ("\n\n\n\n\n\n\n\n\n游玩时间：" + time1[2] + ":" + time1[3] + ":" + time1[4]).Replace("\\n", "\n");
                     StartCoroutine(LoadImg(path + "/screenshot.png"));
                 }
                 else

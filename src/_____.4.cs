@@ -79,7 +79,7 @@ public class 激光发射器 : MonoBehaviour
     private void CreateLight(Ray2D ray, Color color)
     {
         // Rounds the origin to one decimal place, e.g. (1.26, 2.04) becomes (1.3, 2.0).
-        Vector2 start = Vector2Int.RoundToInt(ray.origin * 10) / 10;
+        Vector2 start = (Vector2)Vector2Int.RoundToInt(ray.origin * 10) / 10;
         // Starts 0.1 units ahead along the ray so the cast does not hit the collider it starts
         // inside.
         RaycastHit2D hitInfo = Physics2D.Raycast(start + ray.direction * 0.1f, ray.direction, float.PositiveInfinity,
