@@ -111,10 +111,8 @@ public static class Scene
         总控器.效果 = 80;
         总控器.编辑器 = 编辑相机;
         总控器.视角 = 视角;
-        var 光束 = new GameObject("光束");
-        光束.AddComponent<LineRenderer>();
-        Resources.Register(光束);
-        总控器.beamPrefab = 光束;
+        总控器.beamPrefab = Make("光束", new Vector2(-100, -106));
+        总控器.beamPrefab.AddComponent<LineRenderer>();
         镜头.跟随对象 = 角色;
 
         // 场景0部分1：物体事件触发器与脚本目标
