@@ -142,7 +142,7 @@ public static class Scene
         音效.AddComponent<特效音量>();
 
         // 场景1部分0：追逐者
-        var 追逐者 = Make("追逐者", new Vector2(1.5f, 4.5f), sprite: true, collider: true);
+        var 追逐者 = Make("追逐者", new Vector2(4.5f, 3.5f), sprite: true, collider: true);
         追逐者.layer = 阻挡层;
         var 追逐器 = 追逐者.AddComponent<追逐器>();
         (追逐器.scene, 追逐器.part, 追逐器.moveAble, 追逐器.speed, 追逐器.flame, 追逐器.goal) = (1, 0, true, 3, 1, 角色.transform);

@@ -17,11 +17,11 @@ public class SceneTests : Game
     {
         ToSceneOne();
         var chaser = GameObject.Find("追逐者").transform;
-        Assert.True(Until(() => (Vector2)chaser.position != new Vector2(1.5f, 4.5f), 1));
-        Assert.True(Until(() => (Vector2)chaser.position == new Vector2(0.5f, 4.5f), 1));
+        Assert.True(Until(() => (Vector2)chaser.position == new Vector2(3.5f, 3.5f), 1));
+        Assert.True(Until(() => (Vector2)chaser.position == new Vector2(2.5f, 3.5f), 1));
         Assert.True(Until(() => Control.doing == "主页"));
         Assert.True(Until(() => GameObject.Find("主页") != null, 1.2f));
-        Assert.Equal((0, new Vector2(1.5f, 4.5f)), (Control.场景数, (Vector2)chaser.position));
+        Assert.Equal((0, new Vector2(4.5f, 3.5f)), (Control.场景数, (Vector2)chaser.position));
     }
 
     [Fact]
@@ -67,7 +67,7 @@ public class SceneTests : Game
         Assert.True(Until(() => Control.doing == "行走"));
         Assert.Equal((1, 0, new Vector2(-2.5f, 1.5f)), (Control.场景数, Control.场景部分, Hero));
         Assert.Equal(new[] { 2f, 3f, 4f }, Control.游戏数据[2..5]);
-        Assert.Contains(GameObject.Find("游戏物品").transform.Cast<Transform>(), t => t.name == "墙0" && (Vector2)t.position == new Vector2(1.5f, 3.5f));
+        Assert.Contains(GameObject.Find("游戏物品").transform.Cast<Transform>(), t => t.name == "墙0" && (Vector2)t.position == new Vector2(3.5f, 2.5f));
     }
 
     [Fact]

@@ -69,7 +69,7 @@ public class WalkTests : Game
         Assert.Equal((new Vector2(-10.5f, -5.5f), 0), (Hero, Control.场景部分));
         Play("LeftArrow", "wait 0.3", "wait 3");
         Assert.Equal((1, 0, new Vector2(0.5f, 0.5f)), (Control.场景数, Control.场景部分, Hero));
-        Assert.Contains(Engine.Objects, o => o.name == "墙0" && (Vector2)o.transform.position == new Vector2(1.5f, 3.5f));
+        Assert.Contains(Engine.Objects, o => o.name == "墙0" && (Vector2)o.transform.position == new Vector2(3.5f, 2.5f));
     }
 
     [Fact]
