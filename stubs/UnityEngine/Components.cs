@@ -94,8 +94,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public int plays { get; private set; }
         public bool isPlaying => false;
-        public void Play() => plays++;
+        public void Play() { }
     }
 }

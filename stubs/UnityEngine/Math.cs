@@ -57,7 +57,6 @@ namespace UnityEngine
         public static Vector3 down => new(0, -1, 0);
         public static Vector3 left => new(-1, 0, 0);
         public static Vector3 right => new(1, 0, 0);
-        public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
@@ -95,10 +94,8 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float z;
-        public static Quaternion identity => new();
         public static Quaternion Euler(float x, float y, float z) => new() { z = z };
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-        public Vector3 eulerAngles => new(0, 0, ((z % 360) + 360) % 360);
         public static Quaternion operator *(Quaternion a, Quaternion b) => new() { z = a.z + b.z };
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {

@@ -51,10 +51,10 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public float mass { get; set; } = 1;
 
+        /// <summary>A body of mass 1: an impulse adds to the velocity at once, a force over one step.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+            velocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
     }
 
     public class Collision2D
