@@ -143,6 +143,13 @@ public class PartTests : Game
     }
 
     [Fact]
+    public void EditorDoorWizardAddsADoorToTheData()
+    {
+        Play("Delete", "mouse 80 80", "click", "click", "Space", "click", "mouse 81 80", "click", "K", "click", "click", "click", "click", "click");
+        Assert.Equal("0#\n#\n@80,80,81,80,1,1,1,1,1\n", File.ReadAllText(Path.Combine(data, "数据", "0.txt")));
+    }
+
+    [Fact]
     public void EditorScriptWizardWritesATriggerWithItsActions()
     {
         Play("Delete", "mouse 70 70", "click", "click", "click", "click", "Space", "click", "click", "click", "click", "K", "click", "J", "click");
