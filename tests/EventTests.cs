@@ -96,12 +96,17 @@ public class EventTests : Game
         Assert.Equal(new[] { 1 }, Runner.root);
     }
 
-    [Fact]
-    public void PasswordRightGivesOneAndTheRunnerGoesOn()
+    void ToPassword()
     {
         Choose(0);
         Play("Space");
         Assert.True(Until(() => Get<输入密码>("输入框").enabled));
+    }
+
+    [Fact]
+    public void PasswordRightGivesOneAndTheRunnerGoesOn()
+    {
+        ToPassword();
         Play("RightArrow", "UpArrow", "RightArrow", "UpArrow");
         Assert.Equal("12", Get<TextMesh>("数字").text);
         Play("Space");
@@ -112,9 +117,7 @@ public class EventTests : Game
     [Fact]
     public void PasswordWrongOrShortenedGivesZero()
     {
-        Choose(0);
-        Play("Space");
-        Assert.True(Until(() => Get<输入密码>("输入框").enabled));
+        ToPassword();
         Play("D", "W", "W", "S");
         Assert.Equal("1", Get<TextMesh>("数字").text);
         Play("Space");
