@@ -78,7 +78,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        static IEnumerable<BoxCollider2D> Colliders(IEnumerable<GameObject> scene) =>
+        internal static IEnumerable<BoxCollider2D> Colliders(IEnumerable<GameObject> scene) =>
             scene.SelectMany(o => o.GetComponents<BoxCollider2D>()).Where(c => c.Active);
 
         /// <summary>The nearest solid box on the mask along the ray; boxes holding the origin are skipped.</summary>
