@@ -52,7 +52,7 @@ public abstract class Game : IDisposable
     /// <summary>Title, save screen, 开始: plays the opening and stops once walking starts at (2.5,-15.5).</summary>
     protected void NewGame()
     {
-        Play("Space", "Space");
+        Play("Space", "wait 0.5", "Space");
         Assert.True(Until(() => Control.doing == "剧情"));
         for (int i = 0; i < 20 && !(Control.doing == "行走" && Hero == new Vector2(2.5f, -15.5f)); i++)
             Play("Space", "wait 0.3");

@@ -29,7 +29,7 @@ public class MenuTests : Game
         Assert.Equal(-1.5f, Cursor.localPosition.y);
         Play("W", "W", "W", "W");
         Assert.Equal(0f, Cursor.localPosition.y);
-        Play("Space");
+        Play("Space", "wait 0.5");
         Assert.Equal("选择存档", Control.doing);
     }
 
@@ -39,7 +39,7 @@ public class MenuTests : Game
         Directory.CreateDirectory(Path.Combine(data, "存档", "2"));
         File.WriteAllText(Path.Combine(data, "存档", "2", "游戏数据.txt"), "1,2\n#0,1,0,1,5");
         File.WriteAllBytes(Path.Combine(data, "存档", "2", "screenshot.png"), new byte[] { 1 });
-        Play("Space", "UpArrow");
+        Play("Space", "wait 0.5", "UpArrow");
         var slots = GameObject.Find("存档列表").GetComponent<TextMesh>();
         var about = GameObject.Find("介绍").GetComponent<TextMesh>();
         Assert.Equal((100, "存档94"), (Control.saveIndex, slots.text.Split('\n')[0]));

@@ -43,14 +43,17 @@ public class SceneTests : Game
     public void SavingWritesTheSlotAndLoadingItRestoresAndReplays()
     {
         NewGame();
-        Play("RightArrow", "wait 0.5", "LeftArrow", "wait 0.3", "LeftArrow", "wait 0.3", "UpArrow", "wait 0.3", "Space", "DownArrow", "Space");
+        Play("RightArrow", "wait 0.5", "LeftArrow", "wait 0.3", "LeftArrow", "wait 0.3", "UpArrow", "wait 0.3", "Space", "DownArrow", "wait 0.3", "Space");
         var slot = Path.Combine(data, "存档", "1");
         Assert.StartsWith("1.5,-14.5\n#0,1,0,0,", File.ReadAllText(Path.Combine(slot, "游戏数据.txt")));
         Assert.Contains("瞬移箱子0∪瞬移,箱子0,4.5,-15.5", File.ReadAllText(Path.Combine(slot, "0.txt")));
         Assert.True(File.Exists(Path.Combine(slot, "screenshot.png")));
         Assert.Equal("行走", Control.doing);
         float seconds = Control.游戏数据[4];
-        Play("Q", "Space", "DownArrow", "Space");
+        Play("Q", "wait 0.5", "Space", "wait 0.5");
+        Assert.Equal(("选择存档", 1), (Control.doing, Control.saveIndex));
+        Assert.StartsWith("开始\n存档1", Get<TextMesh>("存档列表").text);
+        Play("Space");
         Assert.True(Until(() => Control.doing == "行走" && (Vector2)GameObject.Find("箱子0").transform.position == new Vector2(4.5f, -15.5f)));
         Assert.Equal((0, 1, new Vector2(1.5f, -14.5f)), (Control.场景数, Control.场景部分, Hero));
         Assert.InRange(Control.游戏数据[4], seconds, seconds + 1);
@@ -61,7 +64,7 @@ public class SceneTests : Game
     {
         Directory.CreateDirectory(Path.Combine(data, "存档", "3"));
         File.WriteAllText(Path.Combine(data, "存档", "3", "游戏数据.txt"), "-2.5,1.5\n#1,0,2,3,4");
-        Play("Space", "DownArrow", "DownArrow", "DownArrow");
+        Play("Space", "wait 0.5", "DownArrow", "DownArrow", "DownArrow");
         Assert.Equal(3, Control.saveIndex);
         Play("Space");
         Assert.True(Until(() => Control.doing == "行走"));

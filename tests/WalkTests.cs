@@ -7,7 +7,7 @@ public class WalkTests : Game
     [Fact]
     public void NewGamePlaysTheOpeningThenWalksFromTheStart()
     {
-        Play("Space", "Space");
+        Play("Space", "wait 0.5", "Space");
         Assert.True(Until(() => Said == "欢迎来到这里"));
         Assert.Equal(new Vector2(-3, -3), Hero);
         NewGame();

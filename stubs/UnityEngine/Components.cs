@@ -21,7 +21,8 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip(string name) => this.name = name;
+        public AudioClip(string name, float length = 0) => (this.name, this.length) = (name, length);
+        public float length { get; }
     }
 
     public class Renderer : Component
@@ -89,12 +90,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records clip and volume; with no sound device nothing is ever playing.</summary>
+    /// <summary>Records clip and volume; with no sound device a played clip is silent but takes its length.</summary>
     public class AudioSource : Behaviour
     {
+        float endsAt;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public bool isPlaying => false;
-        public void Play() { }
+        public bool isPlaying => Time.time < endsAt;
+        public void Play() => endsAt = Time.time + (clip?.length ?? 0);
     }
 }
