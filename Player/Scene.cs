@@ -240,12 +240,11 @@ public static class Scene
         return part;
     }
 
-    static 传送 Door(GameObject o)
+    static void Door(GameObject o)
     {
         o.GetComponent<BoxCollider2D>().isTrigger = true;
         var door = o.AddComponent<传送>();
         (door.opening, door.closing, door.enabled) = (Sprites(o.name + "开", 3), Sprites(o.name + "关", 3), false);
-        return door;
     }
 
     static void Animated(GameObject o, string name)

@@ -81,7 +81,7 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
 
         public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(o => !o.destroyed && !o.asset && o.name == name && o.activeInHierarchy);
+            Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
         /// <summary>Instantiate: copies this object, its children and its components' serialized fields.</summary>
         internal GameObject Copy(Dictionary<Object, Object> map)
