@@ -43,7 +43,7 @@ public class SceneTests : Game
     public void SavingWritesTheSlotAndLoadingItRestoresAndReplays()
     {
         NewGame();
-        Play("RightArrow", "wait 0.5", "LeftArrow", "wait 0.3", "LeftArrow", "wait 0.3", "UpArrow", "wait 0.3", "Space", "DownArrow", "wait 0.3", "Space");
+        Play("RightArrow", "wait 0.5", "LeftArrow", "wait 0.3", "LeftArrow", "wait 0.3", "UpArrow", "wait 0.3", "Space", "DownArrow", "Space");
         var slot = Path.Combine(data, "存档", "1");
         Assert.StartsWith("1.5,-14.5\n#0,1,0,0,", File.ReadAllText(Path.Combine(slot, "游戏数据.txt")));
         Assert.Contains("瞬移箱子0∪瞬移,箱子0,4.5,-15.5", File.ReadAllText(Path.Combine(slot, "0.txt")));

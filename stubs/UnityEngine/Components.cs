@@ -94,7 +94,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         float endsAt;
-        public AudioClip clip { get; set; }
+        AudioClip current;
+        // A different clip stops what is playing.
+        public AudioClip clip { get => current; set { if (value != current) endsAt = 0; current = value; } }
         public float volume { get; set; } = 1;
         public bool isPlaying => Time.time < endsAt;
         public void Play() => endsAt = Time.time + (clip?.length ?? 0);
