@@ -38,6 +38,7 @@ public class 视角 : MonoBehaviour
         if(数据更新){数据更新=false;transform.position = MoveTo();}//重置
         // While shaking, the normal follow is skipped for this step.
         if(times.x>0||times.y>0){Shake(MoveTo());return;}
+        startPhase = Time.time * frequency;
         // A range line without commas means this part has fixed bounds, so the camera does not
         // follow.
         if(位置范围[control.场景部分].Split(',').Length>1){
@@ -74,17 +75,20 @@ public class 视角 : MonoBehaviour
     {
         var newPosition = 跟随对象.transform.position + offset;
         var range = System.Array.ConvertAll(位置范围[control.场景部分].Split(','),float.Parse);
-        if(newPosition.x <= range[0]){
-            newPosition.x = range[0];
-        }
-        else if(range[1] <= newPosition.x){
-            newPosition.x = range[1];
-        }
-        if(newPosition.y < range[2]){
-            newPosition.y = range[2];
-        }
-        else if(range[3] < newPosition.y){
-            newPosition.y = range[3];
+        // 无逗号的范围行（固定视角）没有边界可限制
+        if(range.Length>1){
+            if(newPosition.x <= range[0]){
+                newPosition.x = range[0];
+            }
+            else if(range[1] <= newPosition.x){
+                newPosition.x = range[1];
+            }
+            if(newPosition.y < range[2]){
+                newPosition.y = range[2];
+            }
+            else if(range[3] < newPosition.y){
+                newPosition.y = range[3];
+            }
         }
         // When the follow target changes, the tracking state resets so the first frame adds no
         // speed.
@@ -97,7 +101,7 @@ public class 视角 : MonoBehaviour
                 data = newPosition-data;
                 // With work set, the target's own per-frame speed is added so the camera keeps up
                 // with fast moves.
-                finalSpeed = speed+new Vector3(Mathf.Abs(data.x/Time.deltaTime),Mathf.Abs(data.y/Time.deltaTime),speed.z);
+                finalSpeed = speed+new Vector3(Mathf.Abs(data.x/Time.deltaTime),Mathf.Abs(data.y/Time.deltaTime),0);
                 data=newPosition;
             }
             else{

@@ -34,8 +34,8 @@ public class 传送 : MonoBehaviour
             {
                 control.doing = "过渡";
                 GameObject.Find("过渡").GetComponent<Animation>().Play("过渡");
-                // 索引场景
-                control.场景部分 = toscene;
+                // 索引场景（-1 在 Go 里回到部分 0）
+                if (toscene != -1) control.场景部分 = toscene;
                 // Shifted up so the trigger is not hit again while moving; Go restores y to 0.
                 GetComponent<BoxCollider2D>().offset += new Vector2(0, 1);
                 Invoke(nameof(Go), 2.5f);

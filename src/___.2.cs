@@ -93,7 +93,7 @@ public class 追逐器 : MonoBehaviour
                 picture = 0;
                 LoadSprite(direction);
             }
-            if (direction.IsUnityNull())
+            if (direction == Vector2.zero)
             {
                 target = transform.position;
                 renderer.sprite = c[0];

@@ -39,7 +39,7 @@ public class 剧情显示 : MonoBehaviour
     }
     void Update()
     {
-        // Setting update from outside resets all typing state and hides the dialogue box.
+        // Setting update from outside resets all typing and choice state and hides the dialogue box.
         if (update)
         {
             data = "";
@@ -49,8 +49,12 @@ public class 剧情显示 : MonoBehaviour
             now = 0;
             time = 0;
             transform.parent.GetComponent<Renderer>().enabled = false;
+            choosing = false;
+            choose.GetComponent<Renderer>().enabled = false;
             update = false;
         }
+        // 本帧开始时的步骤：补全打字的空格不再同时确认
+        int laststep = step;
         if (step == 0 && data.Length > 0)
         {
             step++;
@@ -79,6 +83,7 @@ public class 剧情显示 : MonoBehaviour
                     transform.GetChild(0).transform.localPosition = new Vector2(3.37f, -0.41f);
                     string[] ch = data1[i].Split("*");
                     chosennumber = ch.Length;
+                    now = Mathf.Min(now, data1[i].Length);
                 }
                 // 1-1，取直到now-1的值,需增加一个,因为Substring是除了结尾
                 text = data1[i][0..(now - 0)];
@@ -121,7 +126,7 @@ public class 剧情显示 : MonoBehaviour
                 chosen++;
                 choose.transform.localPosition = new Vector3(3.37f, -chosen * 0.28f - 0.13f, 0);
             }
-        if (Input.GetKeyDown(KeyCode.Space) && step == 2)
+        if (Input.GetKeyDown(KeyCode.Space) && step == 2 && laststep == 2)
         {
             if (choosing)
             {
@@ -133,7 +138,6 @@ public class 剧情显示 : MonoBehaviour
                 worker.root[^1] = chosen;
                 choose.GetComponent<Renderer>().enabled = false;
                 chosen = 1;
-                choosing = false;
             }
             step++;
         }
@@ -156,6 +160,7 @@ public class 剧情显示 : MonoBehaviour
                     text = text.Replace("<color=green>", "");
                     text = text.Replace("<color=blue>", "");
                     text = text.Replace("</color>", "");
+                    now = Mathf.Min(now, text.Length);
                     text = text[0..(now - 0)];
                 }
                 // 换行符不能作为格式替换
@@ -175,17 +180,18 @@ public class 剧情显示 : MonoBehaviour
                 data = "";
                 step = 0;
                 i = 0;
+                choosing = false;
                 animation.Play("淡出");
                 // Hands control back either to the named object's runner or to the scene
                 // controller's runner.
                 if (thiscontrol)
                 {
                     GameObject.Find(thingname).GetComponent<事件执行器>().work = true;
+                    thiscontrol = false;
                 }
                 else
                 {
                     worker.work = true;
-                    thiscontrol = false;
                 }
                 // This exact character position starts the opening transition; Begin runs after
                 // the 2.5s animation.

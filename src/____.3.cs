@@ -39,7 +39,7 @@ public class 输入密码 : MonoBehaviour
             controll = GameObject.Find(名字).GetComponent<事件执行器>();
             // Records 1 for a match and 0 otherwise in the named runner's root, then resumes that
             // runner and disables itself.
-            if (int.Parse(number) == password)
+            if (int.TryParse(number, out int value) && value == password)
             {
                 System.Array.Resize(ref controll.root, controll.root.Length + 1);
                 controll.root[^1] = 1;

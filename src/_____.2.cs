@@ -24,7 +24,6 @@ public class 事件触发器 : MonoBehaviour
     {
         if (work)
         {
-            work = false;
             if (interaction)
             {
                 if (Input.GetKeyDown(KeyCode.Space))
@@ -44,6 +43,11 @@ public class 事件触发器 : MonoBehaviour
                 enabled = false;
             }
         }
+    }
+    // 每个物理步重新判断角色是否站在里面，其间的帧都能接到空格
+    void FixedUpdate()
+    {
+        work = false;
     }
     void Start()
     {

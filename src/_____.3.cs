@@ -26,7 +26,7 @@ public class 预制体生成:MonoBehaviour
                 {
                     Debug.LogError(error.ErrorText);
                 }
-                return;
+                break;
             }
             var type = results.CompiledAssembly.GetType("TempClass");
             var method = type.GetMethod("TempMethod");

@@ -94,18 +94,22 @@ public class 事件执行器 : MonoBehaviour
     }
     void Update()
     {
-        // Q aborts the running sequence and clears root so old choices do not carry over.
+        // Q aborts the running sequence, its queue and a pending wait, and clears root so old
+        // choices do not carry over.
         if (Input.GetKeyDown(KeyCode.Q))
         {
             work = false;
             // 强制终止root的值不回归
             root = new int[] { };
+            content.Clear();
+            CancelInvoke();
             GameObject.Find("场景控制器").GetComponent<总控器>().doing = "主页";
         }
-        // 无关走剧情的就立马返回“行走”
+        // 无关走剧情的就立马返回“行走”（已退回主页的不算）
         if (content.Count == 0 && work)
         {
-            GameObject.Find("场景控制器").GetComponent<总控器>().doing = "行走";
+            if (GameObject.Find("场景控制器").GetComponent<总控器>().doing != "主页")
+                GameObject.Find("场景控制器").GetComponent<总控器>().doing = "行走";
             work = false;
         }
         else

@@ -60,7 +60,7 @@ public class 物体加载器 : MonoBehaviour
         var filePath = $"{Application.streamingAssetsPath}/场景/视角/{GameObject.Find("场景控制器").GetComponent<总控器>().场景数}.txt";
         GameObject.Find("视角").GetComponent<视角>().位置范围 = File.ReadAllText(filePath).Split('\n');
         filePath = $"{Application.streamingAssetsPath}/场景/物体/{GameObject.Find("场景控制器").GetComponent<总控器>().场景数}.txt";
-        foreach (var data in File.ReadAllText(filePath).Split('\n'))
+        foreach (var data in File.ReadAllText(filePath).Split('\n', StringSplitOptions.RemoveEmptyEntries))
         {
             Classification(data.Split(","));
         }

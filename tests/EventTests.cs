@@ -15,6 +15,11 @@ public class EventTests : Game
         Assert.Equal((2.5, -15.5, -10), (Round(Camera.x), Round(Camera.y), Round(Camera.z)));
         Play("RightArrow", "wait 0.3", "RightArrow", "wait 2");
         Assert.Equal((4, -15.5), (Round(Camera.x), Round(Camera.y)));
+        // A range line without commas: the refresh puts the camera on the character, unclamped.
+        var view = Get<视角>("视角");
+        (view.位置范围[1], view.数据更新) = ("0", true);
+        Play("wait 0.1");
+        Assert.Equal((4.5, -15.5), (Round(Camera.x), Round(Camera.y)));
     }
 
     [Fact]
@@ -43,9 +48,11 @@ public class EventTests : Game
     public void QAbortsTheRunnerToTheTitle()
     {
         NewGame();
-        Play("UpArrow", "wait 0.3", "Q");
+        Play("UpArrow", "wait 0.5", "Q");
         Assert.Equal(("主页", 0), (Control.doing, Runner.content.Count));
         Assert.Empty(Runner.root);
+        Play("wait 2");
+        Assert.Equal(("主页", 0), (Control.doing, Runner.content.Count));
     }
 
     [Fact]
@@ -86,6 +93,23 @@ public class EventTests : Game
         Assert.Equal(-0.97f, GameObject.Find("选项光标").transform.localPosition.y, 3);
         Play("Space");
         Assert.Equal(3, Runner.root[^1]);
+    }
+
+    [Fact]
+    public void SpaceCompletesALineWithoutConfirmingItAndTaggedLinesErase()
+    {
+        NewGame();
+        Runner.content.AddRange(new[] { "<choose>,甲*乙", "<b>粗</b>体" });
+        Runner.work = true;
+        Host.Frames(1);
+        Play("Space", "wait 0.3");
+        Assert.Equal("甲*乙", Said);
+        Assert.Empty(Runner.root);
+        Play("Space");
+        Assert.True(Until(() => Said.Contains("粗")));
+        Play("Space", "wait 0.3", "Space");
+        Assert.True(Until(() => Control.doing == "行走" && Said == "", 2));
+        Assert.Equal(new[] { 1 }, Runner.root);
     }
 
     [Fact]

@@ -7,8 +7,9 @@ public class WalkTests : Game
     [Fact]
     public void NewGamePlaysTheOpeningThenWalksFromTheStart()
     {
+        System.IO.File.AppendAllText(System.IO.Path.Combine(data, "场景", "物体", "0.txt"), "\n");
         Play("Space", "wait 0.5", "Space");
-        Assert.True(Until(() => Said == "欢迎来到这里"));
+        Assert.True(Until(() => Said == "欢迎来到这里", 2));
         Assert.Equal(new Vector2(-3, -3), Hero);
         NewGame();
         Assert.Equal((0, 1), (Control.场景数, Control.场景部分));
@@ -70,6 +71,7 @@ public class WalkTests : Game
         Play("LeftArrow", "wait 0.3", "wait 3");
         Assert.Equal((1, 0, new Vector2(0.5f, 0.5f)), (Control.场景数, Control.场景部分, Hero));
         Assert.Contains(Engine.Objects, o => o.name == "墙0" && (Vector2)o.transform.position == new Vector2(3.5f, 2.5f));
+        Assert.DoesNotContain(Debug.messages, m => m.Contains("Exception"));
     }
 
     [Fact]

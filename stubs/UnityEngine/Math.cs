@@ -151,6 +151,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
         public static float Ceil(float v) => MathF.Ceiling(v);
+        public static int Min(int a, int b) => Math.Min(a, b);
         public static int FloorToInt(float v) => (int)MathF.Floor(v);
         public static int RoundToInt(float v) => (int)MathF.Round(v, MidpointRounding.ToEven);
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
