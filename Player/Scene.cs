@@ -176,7 +176,7 @@ public static class Scene
 
         // 光模拟器在四面墙之间反射
         var 模拟器 = Make("光模拟器", new Vector2(200, 0));
-        模拟器.transform.rotation = Quaternion.Euler(0, 0, 30);
+        模拟器.transform.rotation = Quaternion.Euler(0, 0, 20);
         模拟器.AddComponent<光模拟器>();
         Box("模拟墙", new Vector2(205, 0), new Vector2(1, 11));
         Box("模拟墙", new Vector2(195, 0), new Vector2(1, 11));

@@ -52,13 +52,16 @@ public class Beam
     public void AddBeamToList(List<Beam> beams)
     {
         //合并重复路径光束颜色
-        Beam hover = beams.FirstOrDefault(index=>index?.points ==points);
+        Beam hover = beams.FirstOrDefault(index=>index!=null&&index.points.SetEquals(points));
         if(hover.IsUnityNull()){
             beams.Add(this);
         }
         else{
             MixColor(hover.beamColor);
             UnityEngine.Object.Destroy(hover.beamObject);
+            // 合并后的光束替换旧的，并以混合色显示
+            beams[beams.IndexOf(hover)] = this;
+            beamObject.GetComponent<LineRenderer>().startColor = beamObject.GetComponent<LineRenderer>().endColor = beamColor;
         }
     }
     public void Delete(){

@@ -41,6 +41,8 @@ public class 编辑器 : MonoBehaviour
     /// raises it by one after each call while it is non-zero.
     /// </summary>
     private int 缓存2脚本参数;
+    //正在创建的功能编号
+    private int 缓存1;
     private string 缓存3;
     private 总控器 control;
     //根据脚本参数更改
@@ -73,6 +75,7 @@ public class 编辑器 : MonoBehaviour
             if (缓存2脚本参数 == 3)
             {
                 保存列表.Add(缓存3);
+                缓存3 = "";
                 text.text = "已创建" + string.Join("===", 保存列表.ToArray());
                 缓存2脚本参数 = 0;
             }
@@ -163,9 +166,8 @@ public class 编辑器 : MonoBehaviour
                     case 1:
                         保存列表.Clear();
                         保存场景数 = 参数;
-                        // The file is read here, but the default branch replaces it with only the
-                        // new record before writing. Whatever the file held before is not written
-                        // back.
+                        // The file is read here, and the default branch appends the new record to
+                        // it before writing.
                         file = File.ReadAllText(Application.streamingAssetsPath + "/脚本/" + 保存场景数.ToString() + ".txt", System.Text.Encoding.Default);
                         text.text = "本次编辑的是场景" + 保存场景数.ToString() + "脚本的内容，请选择位置(已导入列表)";
                         break;
@@ -198,19 +200,21 @@ public class 编辑器 : MonoBehaviour
                         if(参数!=0&&缓存2脚本参数==0)
                         {
                             缓存2脚本参数 = 1;
-                        }
-                        if (缓存2脚本参数 != 0)
-                        {
+                            缓存1 = 参数;
                             // Each action starts a new "@" line so one trigger record can hold
                             // several actions.
                             保存列表.Add("\n@,");
-                            脚本(参数);
+                        }
+                        if (缓存2脚本参数 != 0)
+                        {
+                            // Later confirms run the next sub-step of the chosen action.
+                            脚本(缓存1);
                         }
                         else
                         {
                             // Scripts are written as UTF-8 without a BOM. The rest of this branch
                             // reads them with the system default encoding.
-                            file = "\n#," + string.Join(",", 保存列表.ToArray());
+                            file += "\n#," + string.Join(",", 保存列表.ToArray());
                             text.text = "编辑完成，退出编辑，已导出数据：" + string.Join("===", 保存列表.ToArray());
                             File.WriteAllText(Application.streamingAssetsPath + "/脚本/" + 保存场景数.ToString() + ".txt", file, new System.Text.UTF8Encoding(false));
                             步骤 = 0;
@@ -341,10 +345,8 @@ public class 编辑器 : MonoBehaviour
                 {
                     viewcenter = true;
                     保存场景数 = 参数;
-                    // The file is read using the controller's current scene number, not the number
-                    // typed in. The write below uses the typed number, so the two can name
-                    // different files.
-                    file = File.ReadAllText(string.Format("{0}/场景/视角/{1}.txt", Application.streamingAssetsPath, GameObject.Find("场景控制器").GetComponent<总控器>().场景数), System.Text.Encoding.Default);
+                    // The typed scene's data file is read here and written back below.
+                    file = File.ReadAllText(Application.streamingAssetsPath + "/数据/" + 保存场景数.ToString() + ".txt", System.Text.Encoding.Default);
                     text.text = "本次编辑的是场景" + 保存场景数.ToString() + "视角的内容，请选择左部(已导入列表,编辑点自动锁定中心)";
                     
                 }
@@ -401,13 +403,13 @@ public class 编辑器 : MonoBehaviour
     }
     void 查看列表()
     {
-        // Target 3 matches both checks, so its script data replaces the data file text.
+        // Targets 1 to 3 show the data file, target 4 the script file.
         if (编辑目标 == 1 || 编辑目标 == 2 || 编辑目标 == 3)
         {
             file = File.ReadAllText(Application.streamingAssetsPath + "/数据/" + 参数.ToString() + ".txt", System.Text.Encoding.Default);
             text.text = "第" + 参数.ToString() + "场景的视角及物品数据：\\n" + file;
         }
-        if (编辑目标 == 3)
+        if (编辑目标 == 4)
         {
             file = File.ReadAllText(Application.streamingAssetsPath + "/脚本/" + 参数.ToString() + ".txt", System.Text.Encoding.Default);
             text.text = "第" + 参数.ToString() + "场景的脚本数据：\\n" + file;
@@ -450,9 +452,8 @@ public class 编辑器 : MonoBehaviour
                 // too-large value throws here too.
                 spriterenderer.sprite = Resources.LoadAll<GameObject>("")[参数].GetComponent<SpriteRenderer>().sprite;
             }
-            // Only the exact label "方向" rotates the preview. The teleport step sets "方向（0-3）",
-            // which does not match.
-            if (参数名称 == "方向")
+            // The teleport direction step rotates the preview.
+            if (参数名称 == "方向（0-3）")
             {
                 clone.transform.rotation = Quaternion.Euler(0, 0, 参数 * 90);
             }
@@ -467,7 +468,7 @@ public class 编辑器 : MonoBehaviour
             {
                 spriterenderer.sprite = Resources.LoadAll<GameObject>("")[参数].GetComponent<SpriteRenderer>().sprite;
             }
-            if (参数名称 == "方向")
+            if (参数名称 == "方向（0-3）")
             {
                 clone.transform.rotation = Quaternion.Euler(0, 0, 参数 * 90);
             }
@@ -551,7 +552,7 @@ public class 编辑器 : MonoBehaviour
     
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if(编辑目标==6&&编辑目标==7)
+        if(编辑目标==6||编辑目标==7)
         {
             编辑();
         }

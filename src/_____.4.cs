@@ -92,8 +92,8 @@ public class 激光发射器 : MonoBehaviour
             component.OnRayHit(hitInfo, start, color);
         }
 
-        // A miss also reaches this line, with hitInfo.transform taken from an empty hit.
-        hitInfos.Add(hitInfo.transform.gameObject);
+        // A miss has no transform, so only hits are kept.
+        if (hitInfo) hitInfos.Add(hitInfo.transform.gameObject);
     }
 
     public void Wait()

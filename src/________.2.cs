@@ -71,8 +71,9 @@ public class 扇形激光发射器 :MonoBehaviour
                     Beam t=new(lineStartPoint, hitInfo.point, lightColor);
                     t.AddBeamToList(beams);
                     //合并颜色相同结束点重复线条
-                    hitInfo.collider.GetComponent<光学元器件>().OnRayHit(hitInfo, lineStartPoint, lightColor);
                     //碰撞到的为光学元器件
+                    if (hitInfo.collider.TryGetComponent(out 光学元器件 component))
+                        component.OnRayHit(hitInfo, lineStartPoint, lightColor);
                     lineStartPoint = hitInfo.point + lineDirection *0.01f;
                 }
                 else

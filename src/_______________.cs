@@ -29,9 +29,10 @@ public class 光模拟器:MonoBehaviour
         do
         {
             RaycastHit2D hit = Physics2D.Raycast(pos, dir);
-            laserPoint.Add(hit.point);
-            // Every step assumes a hit. The 0.01 nudge stops the next cast from hitting the same
+            // A miss ends the path. The 0.01 nudge stops the next cast from hitting the same
             // surface again.
+            if (!hit) break;
+            laserPoint.Add(hit.point);
             dir = Vector2.Reflect(hit.point - (Vector2)pos, hit.normal);
             pos = (Vector3)hit.point + dir * 0.01f;
             count++;

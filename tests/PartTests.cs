@@ -43,12 +43,28 @@ public class PartTests : Game
     {
         GameObject.Find("平滤镜").GetComponent<SpriteRenderer>().color = new Color(0, 1, 0, 1);
         Host.Frames(1);
+        Assert.Equal(25, Get<扇形激光发射器>("场景控制器").rays.Count);
+        // The centre ray and the middle one of the spread take the same path and merge.
         var fan = From(new Vector2(-40, 0));
-        Assert.Equal(25, fan.Length);
+        Assert.Equal(24, fan.Length);
         Assert.All(fan, l => Assert.Equal(new Color(0, 1, 0, 1), l.startColor));
         Assert.Equal(-36.5f, fan.Max(l => l.GetPosition(1).x), 3);
         var light = Get<光学元器件>("扇形接收器").backLight.GetComponent<Light>();
         Assert.Equal((new Color(0, 1, 0, 1), 20f), (light.color, light.range));
+        Host.Frames(2);
+        Assert.Equal(24, From(new Vector2(-40, 0)).Length);
+    }
+
+    [Fact]
+    public void ARayIntoOpenSpaceOrOntoAPlainWallBreaksNothing()
+    {
+        Get<激光发射器>("激光发射器").direction = 270;
+        var wall = new GameObject("挡板") { layer = 9 };
+        wall.AddComponent<BoxCollider2D>();
+        wall.transform.position = new Vector2(-38, 0);
+        Play("wait 0.6");
+        Assert.DoesNotContain(Debug.messages, m => m.Contains("Exception"));
+        Assert.Equal(-38.5f, From(new Vector2(-40, 0)).Max(l => l.GetPosition(1).x), 3);
     }
 
     [Fact]
@@ -108,8 +124,9 @@ public class PartTests : Game
         var maker = Get<预制体生成>("预制体生成");
         maker.datas[0] = "public class TempClass { public static void TempMethod() { undefined(); } }";
         maker.enabled = true;
-        Host.Frames(1);
-        Assert.Contains(Debug.messages, m => m.Contains("error CS0103"));
+        Host.Frames(2);
+        Assert.Single(Debug.messages, m => m.Contains("error CS0103"));
+        Assert.False(maker.enabled);
     }
 
     [Fact]
@@ -126,7 +143,7 @@ public class PartTests : Game
         var say = Get<TextMesh>("说明");
         Assert.Equal("视角编辑，场景为：0", say.text);
         Play("Space", "H x10", "mouse 1 0", "click", "click", "click", "click", "mouse 3 4", "click");
-        Assert.Equal("-14,-6,-8,-3\n-2,4,-17,-3\n#1,0,1,0\n@\n", File.ReadAllText(Path.Combine(data, "数据", "0.txt")));
+        Assert.Equal("0#1,0,1,0\n@\n#\n\n", File.ReadAllText(Path.Combine(data, "数据", "0.txt")));
         Play("P");
         Assert.StartsWith("第0场景的视角及物品数据", say.text);
         Play("Q");
@@ -152,7 +169,10 @@ public class PartTests : Game
     [Fact]
     public void EditorScriptWizardWritesATriggerWithItsActions()
     {
-        Play("Delete", "mouse 70 70", "click", "click", "click", "click", "Space", "click", "click", "click", "click", "K", "click", "J", "click");
-        Assert.Equal("\n#,70,70,0,0,0,\n@,,剧情", File.ReadAllText(Path.Combine(data, "脚本", "0.txt")));
+        var file = Path.Combine(data, "脚本", "0.txt");
+        string before = File.ReadAllText(file);
+        Play("Delete", "mouse 70 70", "click", "click", "click", "click", "Space", "click", "click", "click", "click");
+        Play("K", "K", "K", "K", "K", "K", "click", "J", "J", "J", "click", "J", "J", "J", "click");
+        Assert.Equal(before + "\n#,70,70,0,0,0,\n@,,等待,3", File.ReadAllText(file));
     }
 }
