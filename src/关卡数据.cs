@@ -108,7 +108,7 @@ public class 关卡数据 : MonoBehaviour
                                         (firstNumber + 6)).Replace("\\n", "\n");
 
         // Cursor row = saveIndex - firstNumber, 0.5 apart from y 1.5.
-        transform.GetChild(1).transform.localPosition = new Vector2(-2.5f, 1.5f + 0.5f * (firstNumber - master.saveIndex));
+        transform.GetChild(1).localPosition = new Vector2(-2.5f, 1.5f + 0.5f * (firstNumber - master.saveIndex));
 
         // 加载介绍
         if (Input.GetKeyUp(KeyCode.Space) ||

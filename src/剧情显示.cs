@@ -80,13 +80,12 @@ public class 剧情显示 : MonoBehaviour
                     i++;
                     choosing = true;
                     choose.GetComponent<Renderer>().enabled = true;
-                    transform.GetChild(0).transform.localPosition = new Vector2(3.37f, -0.41f);
-                    string[] ch = data1[i].Split("*");
-                    chosennumber = ch.Length;
+                    transform.GetChild(0).localPosition = new Vector2(3.37f, -0.41f);
+                    chosennumber = data1[i].Split("*").Length;
                     now = Mathf.Min(now, data1[i].Length);
                 }
                 // 1-1，取直到now-1的值,需增加一个,因为Substring是除了结尾
-                text = data1[i][0..(now - 0)];
+                text = data1[i][..now];
                 if (now == data1[i].Length)
                 {
                     text = data1[i];
@@ -161,7 +160,7 @@ public class 剧情显示 : MonoBehaviour
                     text = text.Replace("<color=blue>", "");
                     text = text.Replace("</color>", "");
                     now = Mathf.Min(now, text.Length);
-                    text = text[0..(now - 0)];
+                    text = text[..now];
                 }
                 // 换行符不能作为格式替换
                 txt.text = text.Replace("\\n", "\n");

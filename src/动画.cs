@@ -23,19 +23,17 @@ public class 动画 : MonoBehaviour
             // or the scene controller.
             if (style)
             {
+                style = false;
+                if (thiscontrol)
                 {
-                    style = false;
-                    if (thiscontrol)
-                    {
-                        GetComponent<事件执行器>().work = true;
-                    }
-                    else
-                    {
-                        GameObject.Find("场景控制器").GetComponent<事件执行器>().work = true;
-                        // After the first hand-off to the scene controller, later signals go to
-                        // this object's own executor.
-                        thiscontrol = true;
-                    }
+                    GetComponent<事件执行器>().work = true;
+                }
+                else
+                {
+                    GameObject.Find("场景控制器").GetComponent<事件执行器>().work = true;
+                    // After the first hand-off to the scene controller, later signals go to
+                    // this object's own executor.
+                    thiscontrol = true;
                 }
             }
         }
@@ -65,10 +63,8 @@ public class 动画 : MonoBehaviour
                     times = 0;
                     if (style)
                     {
-                        {
-                            style = false;
-                            GameObject.Find("场景控制器").GetComponent<事件执行器>().work = true;
-                        }
+                        style = false;
+                        GameObject.Find("场景控制器").GetComponent<事件执行器>().work = true;
                     }
                 }
             }

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class 总控器 : MonoBehaviour
 {
-    private readonly bool q = false;
     private 剧情显示 show;
     [Header("场景使用")]public int 场景数;
     public int 场景部分;
@@ -85,7 +84,7 @@ public class 总控器 : MonoBehaviour
             游戏数据[0]=场景数;
             游戏数据[1]=场景部分;
             GameObject.Find("视角").GetComponent<视角>().数据更新=true;
-            show.GetComponent<剧情显示>().update=true;
+            show.update=true;
         }
     }
     /// <summary>

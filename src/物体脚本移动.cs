@@ -39,7 +39,7 @@ public class 物体脚本移动 : MonoBehaviour
             // If style is false the object jumps to the destination in a single frame.
             transform.position = style ? Vector2.MoveTowards(transform.position, moveto, Time.deltaTime * speed) : moveto;
 
-            if (new Vector2(transform.position.x, transform.position.y) != moveto)
+            if ((Vector2)transform.position != moveto)
             {
                 return;
             }

@@ -12,6 +12,6 @@ public class 特效音量 : MonoBehaviour
         // division truncates.
         GetComponent<AudioSource>().volume = GameObject.Find("场景控制器").GetComponent<总控器>().效果 / 100;
         // Runs only once, so later changes to the setting are not picked up.
-        GetComponent<特效音量>().enabled = false;
+        enabled = false;
     }
 }

@@ -100,7 +100,7 @@ public class 移动 : MonoBehaviour
         {
             speed = 6;
         }
-        transform.GetChild(0).transform.rotation = Quaternion.Euler(new Vector3(0, 0, master.direction * 90));
+        transform.GetChild(0).rotation = Quaternion.Euler(new Vector3(0, 0, master.direction * 90));
     }
     //加载各个方向和动画帧的贴图
     void LoadSprite(int picture)

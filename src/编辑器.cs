@@ -331,8 +331,7 @@ public class 编辑器 : MonoBehaviour
                     string[] cache = file.Split('#');
                     List<string> 传送列表 = new List<string>(cache[2].Split('@'));//获取传送点的数据
                     传送列表.Add(string.Join(",", 保存列表.ToArray()) + "\n");
-                    string 传送列表2 = string.Join("@", 传送列表.ToArray());
-                    cache[2] = 传送列表2;
+                    cache[2] = string.Join("@", 传送列表.ToArray());
                     text.text = "编辑完成，退出编辑，已导出数据：" + string.Join("===", 保存列表.ToArray());
                     File.WriteAllText(Application.streamingAssetsPath + "/数据/" + 保存场景数.ToString() + ".txt", string.Join("#", cache), new System.Text.UTF8Encoding(false));
                     步骤 = 0;
@@ -381,8 +380,7 @@ public class 编辑器 : MonoBehaviour
                     // The part number is the insert index among the '@' records. It must lie
                     // between 0 and the record count, or Insert throws.
                     视角列表.Insert(参数, string.Join(",", 保存列表.ToArray()) + "\n");
-                    string 视角列表2 = string.Join("@", 视角列表.ToArray());
-                    cache[1] = 视角列表2;
+                    cache[1] = string.Join("@", 视角列表.ToArray());
                     text.text = "编辑完成，退出编辑，已导出数据：" + string.Join("===", 保存列表.ToArray());
                     File.WriteAllText(Application.streamingAssetsPath + "/数据/" + 保存场景数.ToString() + ".txt", string.Join("#", cache) + "\n", new System.Text.UTF8Encoding(false));
                     步骤 = 0;
@@ -436,7 +434,7 @@ public class 编辑器 : MonoBehaviour
         {
             // Snaps to the nearest half unit, with ties rounding down. For example, 1.3 gives
             // ceil(2.1)/2 = 1.5, and 1.25 gives ceil(2.0)/2 = 1.0.
-            this.transform.position = new Vector2(Mathf.Ceil(this.transform.parent.transform.position.x * 2f - 0.5f) / 2, Mathf.Ceil((this.transform.parent.transform.position.y - 0f) * 2f - 0.5f) / 2);
+            this.transform.position = new Vector2(Mathf.Ceil(this.transform.parent.position.x * 2f - 0.5f) / 2, Mathf.Ceil(this.transform.parent.position.y * 2f - 0.5f) / 2);
         }
         else
         {
