@@ -15,10 +15,10 @@ public class Beam
     private HashSet<Vector2> points;
     public Color beamColor { get; set; }
     public GameObject beamObject { get; set; }
-    public Beam(Vector2 beamStartPoint, Vector2 beamPoint2, Color color)
+    public Beam(Vector2 beamStartPoint, Vector2 beamEndPoint, Color color)
     {
         startPoint = beamStartPoint;
-        endPoint = beamPoint2;
+        endPoint = beamEndPoint;
         beamColor = color;
         points= new() { startPoint, endPoint };
         beamObject = UnityEngine.Object.Instantiate(prefab, father.transform,true);
@@ -39,7 +39,7 @@ public class Beam
         beamColor = new Color(1-(1-t.r)*(1-mixer.r),
             1-(1-t.g)*(1-mixer.g),1-(1-t.b)*(1-mixer.b),Mathf.Clamp01(t.a+ mixer.a));
     }
-    public static Color FlitColor(Color normal,Color filter,float density){
+    public static Color FilterColor(Color normal,Color filter,float density){
         var t= new Color(
             Mathf.Pow(filter.r,density)*normal.r,
             Mathf.Pow(filter.g,density)*normal.g,
@@ -52,7 +52,7 @@ public class Beam
     public void AddBeamToList(List<Beam> beams)
     {
         //合并重复路径光束颜色
-        Beam hover = beams.FirstOrDefault(index=>index!=null&&index.points.SetEquals(points));
+        Beam hover = beams.FirstOrDefault(beam=>beam!=null&&beam.points.SetEquals(points));
         if(hover.IsUnityNull()){
             beams.Add(this);
         }

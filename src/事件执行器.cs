@@ -67,12 +67,12 @@ public class 事件执行器 : MonoBehaviour
                 Invoke(nameof(继续), float.Parse(data[1]));
                 break;
             case "密码":
-                输入密码 number = GameObject.Find("输入框").GetComponent<输入密码>();
-                number.thiscontrol = false;
-                number.password = int.Parse(data[1]);
-                number.enabled = true;
+                输入密码 box = GameObject.Find("输入框").GetComponent<输入密码>();
+                box.thiscontrol = false;
+                box.password = int.Parse(data[1]);
+                box.enabled = true;
                 // The code entry reports its result to this runner by name.
-                number.名字 = name;
+                box.名字 = name;
                 break;
             case "摇动":
                 GameObject.Find("视角").GetComponent<视角>().times = new Vector2Int(int.Parse(data[1]),

@@ -52,7 +52,7 @@ public class 光学元器件 :MonoBehaviour
                 break;
             case "变光镜":
                 // A filter passes the ray straight through, tinted by filterColor.
-                lightResource.rays.Add((new Ray2D(hitInfo.point, lineDirection), Beam.FlitColor(color, filterColor, 1)));
+                lightResource.rays.Add((new Ray2D(hitInfo.point, lineDirection), Beam.FilterColor(color, filterColor, 1)));
                 break;
             case "接收器":GetComponent<接收处理器>().Process();break;
             case "存储器":GetComponent<激光发射器>().enabled = true;break;

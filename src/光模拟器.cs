@@ -11,7 +11,7 @@ public class 光模拟器:MonoBehaviour
     LineRenderer line;
     void Update()
     {
-        CasetLaser();
+        CastLaser();
         line.positionCount=laserPoint.Count;
         line.SetPositions(laserPoint.ToArray());
     }
@@ -20,7 +20,7 @@ public class 光模拟器:MonoBehaviour
         line= GameObject.Find("激光").GetComponent<LineRenderer>();
     }
 
-    void CasetLaser(){
+    void CastLaser(){
         laserPoint.Clear();
         Vector3 pos = transform.position;
         Vector3 dir = transform.right;

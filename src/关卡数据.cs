@@ -15,14 +15,14 @@ public class 关卡数据 : MonoBehaviour
     /// Top slot of the 7 shown; scrolls so saveIndex stays in the visible window.
     /// </summary>
     float firstNumber;
-    TextMesh text1, introduction;
+    TextMesh slotList, introduction;
     SpriteRenderer sprite;
     总控器 master;
     GameObject mainRole;
     void Start()
     {
         audio = GetComponent<AudioSource>();
-        text1 = transform.GetChild(0).GetComponent<TextMesh>();
+        slotList = transform.GetChild(0).GetComponent<TextMesh>();
         introduction = transform.GetChild(2).GetComponent<TextMesh>();
         sprite = transform.GetChild(3).GetComponent<SpriteRenderer>();
         master = GameObject.Find("场景控制器").GetComponent<总控器>();
@@ -98,7 +98,7 @@ public class 关卡数据 : MonoBehaviour
             }
 
         }
-        text1.text = firstNumber == 0 ? "开始\n存档1\n存档2\n存档3\n存档4\n存档5\n存档6".Replace("\\n","\n"):
+        slotList.text = firstNumber == 0 ? "开始\n存档1\n存档2\n存档3\n存档4\n存档5\n存档6".Replace("\\n","\n"):
                                         ("存档" + firstNumber + "\n存档" +
                                         (firstNumber + 1) + "\n存档" +
                                         (firstNumber + 2) + "\n存档" +
@@ -130,8 +130,8 @@ public class 关卡数据 : MonoBehaviour
                     string str = File.ReadAllText(path + "/游戏数据.txt");
                     // 游戏数据.txt holds "x,y#data", and the data's values 2 to 4 (hours, minutes,
                     // seconds) are displayed as play time h:m:s.
-                    string[] time1 = str.Split('#')[1].Split(',');
-                    introduction.text = ("\n\n\n\n\n\n\n\n\n游玩时间：" + time1[2] + ":" + time1[3] + ":" + time1[4]).Replace("\\n", "\n");
+                    string[] playTime = str.Split('#')[1].Split(',');
+                    introduction.text = ("\n\n\n\n\n\n\n\n\n游玩时间：" + playTime[2] + ":" + playTime[3] + ":" + playTime[4]).Replace("\\n", "\n");
                     StartCoroutine(LoadImg(path + "/screenshot.png"));
                 }
                 else
@@ -183,14 +183,14 @@ public class 关卡数据 : MonoBehaviour
                     {
                         audio.clip = music[2];
                         master.doing = "游戏加载";
-                        string[] str2 = File.ReadAllText(path + "/游戏数据.txt").Split('#');
+                        string[] saveData = File.ReadAllText(path + "/游戏数据.txt").Split('#');
                         // 设置角色位置
-                        string[] str3 = str2[0].Split(',');
+                        string[] position = saveData[0].Split(',');
                         // Restores position and data from the same file layout that is read for
                         // the slot description.
-                        mainRole.transform.position = new Vector2(float.Parse(str3[0]), float.Parse(str3[1]));
+                        mainRole.transform.position = new Vector2(float.Parse(position[0]), float.Parse(position[1]));
                         // 覆盖游戏数据
-                        master.游戏数据 = System.Array.ConvertAll(str2[1].Split(','), float.Parse);
+                        master.游戏数据 = System.Array.ConvertAll(saveData[1].Split(','), float.Parse);
                         GameObject.Find("场景控制器").GetComponent<物体加载器>().enabled = true;
                     }
                     audio.Play();

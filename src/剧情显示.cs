@@ -15,7 +15,7 @@ public class 剧情显示 : MonoBehaviour
     public AudioClip[] music;
     bool choosing;
     public string thingname;
-    string[] data1;
+    string[] entries;
     int step;
     int chosen = 1;
     float time;
@@ -58,7 +58,7 @@ public class 剧情显示 : MonoBehaviour
         if (step == 0 && data.Length > 0)
         {
             step++;
-            data1 = data.Split('∪');
+            entries = data.Split('∪');
             control.doing = "剧情";
             // 开启渐变
             animation.Play("淡入");
@@ -66,7 +66,7 @@ public class 剧情显示 : MonoBehaviour
         if (step == 1)
         {
             if (Input.GetKeyDown(KeyCode.Space))
-                now = data1[i].Length - 1;
+                now = entries[i].Length - 1;
             time += Time.deltaTime;
             if (time > 0.03)
             {
@@ -75,20 +75,20 @@ public class 剧情显示 : MonoBehaviour
 
                 // The "<choose>" marker itself is never shown; i jumps to the option line and
                 // chosennumber counts its '*'-separated parts.
-                if (data1[i] == "<choose>")
+                if (entries[i] == "<choose>")
                 {
                     i++;
                     choosing = true;
                     choose.GetComponent<Renderer>().enabled = true;
                     transform.GetChild(0).localPosition = new Vector2(3.37f, -0.41f);
-                    chosennumber = data1[i].Split("*").Length;
-                    now = Mathf.Min(now, data1[i].Length);
+                    chosennumber = entries[i].Split("*").Length;
+                    now = Mathf.Min(now, entries[i].Length);
                 }
                 // 1-1，取直到now-1的值,需增加一个,因为Substring是除了结尾
-                text = data1[i][..now];
-                if (now == data1[i].Length)
+                text = entries[i][..now];
+                if (now == entries[i].Length)
                 {
-                    text = data1[i];
+                    text = entries[i];
                     step++;
                 }
                 else
@@ -148,7 +148,7 @@ public class 剧情显示 : MonoBehaviour
             {
                 now--;
                 time = 0;
-                text = data1[i];
+                text = entries[i];
                 if (now > 0)
                 {
                     text = text.Replace("<i>", "");
@@ -170,7 +170,7 @@ public class 剧情显示 : MonoBehaviour
                 i++;
                 // A choice ends the sequence even if entries remain, so the picked branch can run
                 // the next step.
-                if (data1.Length > i && !choosing)
+                if (entries.Length > i && !choosing)
                 {
                     step = 1;
                     return;

@@ -5,7 +5,7 @@ using Debug = UnityEngine.Debug;
 public class 可推动 : MonoBehaviour
 {
     Vector2 moveto;     // Where to move.
-    bool moveAble, moving, collided;  // Some options.
+    bool moving;
     总控器 master;
     移动 movement;
     LayerMask layerMask;

@@ -46,7 +46,7 @@ public class 扇形激光发射器 :MonoBehaviour
         for (int i = 0; i < rays.Count; i++)
         {
             rays[i] = (rays[i].Item1, 
-                Beam.FlitColor(rays[i].Item2,GameObject.Find("平滤镜").GetComponent<SpriteRenderer>().color,1));
+                Beam.FilterColor(rays[i].Item2,GameObject.Find("平滤镜").GetComponent<SpriteRenderer>().color,1));
         }
     }
     void LineRun()
@@ -59,17 +59,17 @@ public class 扇形激光发射器 :MonoBehaviour
             Vector2 lineStartPoint = rays[i].Item1.origin;
             Vector2 lineDirection = rays[i].Item1.direction;
             Color lightColor = rays[i].Item2;//颜色
-            int traveledDistance = (int) maxDistance;
-            for (int j = 0; j < traveledDistance; j++)
+            int remainingDistance = (int) maxDistance;
+            for (int j = 0; j < remainingDistance; j++)
             {
                 RaycastHit2D hitInfo = Physics2D.Raycast(lineStartPoint, lineDirection,maxDistance,layerMask);
                 if (hitInfo.collider != null)
                 {
                     // Each hit uses up its distance, truncated to an integer, plus one loop
                     // iteration.
-                    traveledDistance-=(int)hitInfo.distance;
-                    Beam t=new(lineStartPoint, hitInfo.point, lightColor);
-                    t.AddBeamToList(beams);
+                    remainingDistance-=(int)hitInfo.distance;
+                    Beam beam=new(lineStartPoint, hitInfo.point, lightColor);
+                    beam.AddBeamToList(beams);
                     //合并颜色相同结束点重复线条
                     //碰撞到的为光学元器件
                     if (hitInfo.collider.TryGetComponent(out 光学元器件 component))
@@ -78,11 +78,11 @@ public class 扇形激光发射器 :MonoBehaviour
                 }
                 else
                 {
-                    traveledDistance=0;
-                    Beam t = new(lineStartPoint, 
+                    remainingDistance=0;
+                    Beam beam = new(lineStartPoint, 
                         lineStartPoint + lineDirection * maxDistance, 
                         lightColor);
-                    t.AddBeamToList(beams);
+                    beam.AddBeamToList(beams);
                     break;
                 }
             }

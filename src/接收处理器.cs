@@ -14,11 +14,11 @@ public class 接收处理器:MonoBehaviour
             case "delete":
                 Destroy(gameObject);break;
             case "light":
-                var t= GetComponent<光学元器件>().backLight.GetComponent<Light>();
-                if (t != null)
+                var light= GetComponent<光学元器件>().backLight.GetComponent<Light>();
+                if (light != null)
                 {
-                    t.spotAngle = 179;
-                    t.range = 20;
+                    light.spotAngle = 179;
+                    light.range = 20;
                 }
                 break;
             case "door":

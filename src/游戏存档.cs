@@ -50,7 +50,7 @@ public class 游戏存档:MonoBehaviour
         var swAppend = File.AppendText(filePath);
         swAppend.Write("");
         swAppend.Close();
-        var saveData = changes.Select(index => index.Key + "∪" + index.Value).ToList();
+        var saveData = changes.Select(change => change.Key + "∪" + change.Value).ToList();
         var sw = File.CreateText(filePath);
         sw.Write(string.Join("\n", saveData));sw.Close();
     }
@@ -61,9 +61,9 @@ public class 游戏存档:MonoBehaviour
     public void Reset()
     {
         changes.Clear();
-        foreach (Transform index in transform)
+        foreach (Transform child in transform)
         {
-            Destroy(index.gameObject);
+            Destroy(child.gameObject);
         }
     }
     

@@ -24,8 +24,8 @@ public class 激光发射器 : MonoBehaviour
         while (messages.Count > 0)
         {
             foreach (var component in hitInfos.Where(
-                         index => !index.IsUnityNull() &&
-                                  index.transform.TryGetComponent<光学元器件>(out _)))
+                         hit => !hit.IsUnityNull() &&
+                                hit.transform.TryGetComponent<光学元器件>(out _)))
             {
                 component.GetComponent<光学元器件>().Message(messages[0]);
             }
@@ -109,9 +109,9 @@ public class 激光发射器 : MonoBehaviour
     {
         hitInfos.Clear();
         // Each beam is deleted before the list is emptied so its visuals do not stay in the scene.
-        beams?.ForEach(index =>
+        beams?.ForEach(beam =>
         {
-            index?.Delete();
+            beam?.Delete();
         });
         beams.Clear();
         rays.Clear();

@@ -16,38 +16,38 @@ public class 物体加载器 : MonoBehaviour
     void Classification(string[] data)
     {
         GameObject prefab = Resources.Load<GameObject>(data[0]);
-        GameObject objects = Instantiate(prefab);
-        objects.transform.position = new Vector2(
+        GameObject instantiatedObject = Instantiate(prefab);
+        instantiatedObject.transform.position = new Vector2(
             float.Parse(data[1]),
             float.Parse(data[2]));
-        objects.transform.parent = father.transform;
+        instantiatedObject.transform.parent = father.transform;
         // Counts repeats per clone name so that objects get numbered names such as name0, name1.
-        if (objectsNumberCount.TryAdd(objects.name, 0) == false)
+        if (objectsNumberCount.TryAdd(instantiatedObject.name, 0) == false)
         {
-            objectsNumberCount[objects.name]++;
+            objectsNumberCount[instantiatedObject.name]++;
         }
-        objects.name = prefab.name + objectsNumberCount[objects.name];
-        objects.SetActive(true);
+        instantiatedObject.name = prefab.name + objectsNumberCount[instantiatedObject.name];
+        instantiatedObject.SetActive(true);
         switch (data[0])
         {
             case "传送点":
                 // data[5] is a quarter-turn count, rotated clockwise in steps of 90 degrees.
-                objects.transform.rotation = Quaternion.Euler(new Vector3(0,0,-int.Parse(data[5])*90));
-                var scene7 = objects.GetComponent<传送>();
-                scene7.target = new Vector2(float.Parse(data[3]),float.Parse(data[4]));
-                scene7.number = int.Parse(data[6]);
-                scene7.toscene = int.Parse(data[7]);
-                scene7.isopening = int.Parse(data[8])==1;
-                scene7.datas =data[9].Split("*");
-                scene7.enabled = true;
+                instantiatedObject.transform.rotation = Quaternion.Euler(new Vector3(0,0,-int.Parse(data[5])*90));
+                var door = instantiatedObject.GetComponent<传送>();
+                door.target = new Vector2(float.Parse(data[3]),float.Parse(data[4]));
+                door.number = int.Parse(data[6]);
+                door.toscene = int.Parse(data[7]);
+                door.isopening = int.Parse(data[8])==1;
+                door.datas =data[9].Split("*");
+                door.enabled = true;
                 break;
             case "反光柱" :
-                var scene2 = objects.GetComponent<光学元器件>();
+                var part = instantiatedObject.GetComponent<光学元器件>();
                 // 反光柱 reads its facing and use limit from the x and y fields, the same values used
                 // for its position.
-                scene2.朝向 = int.Parse(data[1]);
-                scene2.最大使用次数 = int.Parse(data[2]);
-                scene2.enabled = true;
+                part.朝向 = int.Parse(data[1]);
+                part.最大使用次数 = int.Parse(data[2]);
+                part.enabled = true;
                 break;
         }
     }
@@ -68,19 +68,19 @@ public class 物体加载器 : MonoBehaviour
         filePath = $"{Application.streamingAssetsPath}/场景/脚本/{GameObject.Find("场景控制器").GetComponent<总控器>().场景数}.txt";
         // The trigger file starts each trigger with "#". Text before the first "#" is skipped.
         var datas = File.ReadAllText(filePath).Split('#');
-        var data1 = datas.ToList().GetRange(1,datas.Length-1);
-        foreach (var data in data1)
+        var triggers = datas.ToList().GetRange(1,datas.Length-1);
+        foreach (var data in triggers)
         {
             // Each trigger is "x,y,width,height,enabled,moveable" followed by "@"-separated event
             // contents.
-            var data2 = data.Split('@');
-            var data3 = data2[0].Split(',');
+            var sections = data.Split('@');
+            var fields = sections[0].Split(',');
             var instantiatedObject = Instantiate(trigger,father.transform,true);
-            instantiatedObject.transform.position = new Vector2(float.Parse(data3[0]),float.Parse(data3[1]));
-            instantiatedObject.GetComponent<BoxCollider2D>().size = new Vector2(float.Parse(data3[2]), float.Parse(data3[3]));
-            instantiatedObject.GetComponent<事件触发器>().enabled = int.Parse(data3[4])!=0;
-            instantiatedObject.GetComponent<事件触发器>().moveable = int.Parse(data3[5])==1;
-            instantiatedObject.GetComponent<事件触发器>().content = data2.ToList().GetRange(1,data2.Length-1);
+            instantiatedObject.transform.position = new Vector2(float.Parse(fields[0]),float.Parse(fields[1]));
+            instantiatedObject.GetComponent<BoxCollider2D>().size = new Vector2(float.Parse(fields[2]), float.Parse(fields[3]));
+            instantiatedObject.GetComponent<事件触发器>().enabled = int.Parse(fields[4])!=0;
+            instantiatedObject.GetComponent<事件触发器>().moveable = int.Parse(fields[5])==1;
+            instantiatedObject.GetComponent<事件触发器>().content = sections.ToList().GetRange(1,sections.Length-1);
             if (objectsNumberCount.TryAdd(instantiatedObject.name, 0) == false)
             {
                 objectsNumberCount[instantiatedObject.name]++;

@@ -24,11 +24,11 @@ public class 移动 : MonoBehaviour
     //重置
     public void Reset()
     {
-        foreach (动画 a in GetComponents<动画>())
+        foreach (动画 play in GetComponents<动画>())
         {
-            a.loop = false;
-            a.enabled = false;
-            renderer.sprite = this.a[0];
+            play.loop = false;
+            play.enabled = false;
+            renderer.sprite = a[0];
         }
         // Every reset moves the character to the same fixed tile.
         this.transform.position = new Vector2(1, -3);
@@ -53,10 +53,10 @@ public class 移动 : MonoBehaviour
             }
             else
             {
-                交互脚本 跳脚本;
+                交互脚本 script;
                 // The object hit decides through its Event result whether the character may step
                 // into it. A collider without 交互脚本 blocks.
-                if (hit2d.collider.TryGetComponent(out 跳脚本) && 跳脚本.Event(master.directionVector))
+                if (hit2d.collider.TryGetComponent(out script) && script.Event(master.directionVector))
                 {
                     isWalking = true;
                 }

@@ -40,10 +40,10 @@ public class 编辑器 : MonoBehaviour
     /// Sub-step counter for the script action being built. 0 means no action is in progress. 脚本
     /// raises it by one after each call while it is non-zero.
     /// </summary>
-    private int 缓存2脚本参数;
+    private int 脚本步骤;
     //正在创建的功能编号
-    private int 缓存1;
-    private string 缓存3;
+    private int 功能编号;
+    private string 密码缓存;
     private 总控器 control;
     //根据脚本参数更改
     void 脚本(int number)
@@ -51,77 +51,77 @@ public class 编辑器 : MonoBehaviour
         //退出输入密码
         if(number==7)
         {
-            // Sub-step 1 of a password action writes the tag. Sub-step 2 appends digits to 缓存3 and
+            // Sub-step 1 of a password action writes the tag. Sub-step 2 appends digits to 密码缓存 and
             // drops back to 1 unless the value is 10, so digits keep accumulating until 10 is
             // chosen.
-            if (缓存2脚本参数 == 1)
+            if (脚本步骤 == 1)
             {
                 保存列表.Add("密码");
                 参数名称 = "密码值（0-10，10为退出编辑）";
                 text.text = "请选择" + 参数名称 + "：" + 参数.ToString() + "(已保存)：" + string.Join("===", 保存列表.ToArray());
             }
-            if (缓存2脚本参数 == 2)
+            if (脚本步骤 == 2)
             {
-                缓存3 += 参数.ToString();
+                密码缓存 += 参数.ToString();
                 参数名称 = "密码值（0-10，10为退出编辑）";
                 text.text = "请选择" + 参数名称 + "：" + 参数.ToString() + "(已保存)：" + string.Join("===", 保存列表.ToArray());
                 if(参数!=10)
                 {
-                    缓存2脚本参数 = 1;
+                    脚本步骤 = 1;
                 }
             }
             // Only reached after the value 10 lets the counter move past 2, so the whole digit
             // string is saved as one entry.
-            if (缓存2脚本参数 == 3)
+            if (脚本步骤 == 3)
             {
-                保存列表.Add(缓存3);
-                缓存3 = "";
+                保存列表.Add(密码缓存);
+                密码缓存 = "";
                 text.text = "已创建" + string.Join("===", 保存列表.ToArray());
-                缓存2脚本参数 = 0;
+                脚本步骤 = 0;
             }
         }
         if (number == 6)
         {
-            if (缓存2脚本参数 == 1)
+            if (脚本步骤 == 1)
             {
                 保存列表.Add("等待");
                 参数名称 = "等待时间";
                 text.text = "请选择" + 参数名称 + "：" + 参数.ToString() + "(已保存)：" + string.Join("===", 保存列表.ToArray());
             }
-            if (缓存2脚本参数 == 2)
+            if (脚本步骤 == 2)
             {
                 保存列表.Add(参数.ToString());
                 text.text = "已创建" + string.Join("===", 保存列表.ToArray());
-                缓存2脚本参数 = 0;
+                脚本步骤 = 0;
             }
         }
         if (number == 5)
         {
             保存列表.Add("睡眠");
             text.text = "已创建，请在文档中输入睡眠的角色" + string.Join("===", 保存列表.ToArray());
-            缓存2脚本参数 = 0;
+            脚本步骤 = 0;
         }
         if (number == 4)
         {
             保存列表.Add("激活");
             text.text = "已创建，请在文档中输入激活的角色" + string.Join("===", 保存列表.ToArray());
-            缓存2脚本参数 = 0;
+            脚本步骤 = 0;
         }
         if (number == 3)
         {
             保存列表.Add("动画");
             text.text = "已创建，请在文档中输入动画发生的角色及其是否循环" + string.Join("===", 保存列表.ToArray());
-            缓存2脚本参数 = 0;
+            脚本步骤 = 0;
         }
         if (number == 2)
         {
-            if (缓存2脚本参数 == 1)
+            if (脚本步骤 == 1)
             {
                 保存列表.Add("移动");
                 参数名称 = "移动坐标";
                 text.text = "请选择" + 参数名称 + "：" + 参数.ToString() + "(已保存)：" + string.Join("===", 保存列表.ToArray());
             }
-            if (缓存2脚本参数 == 2)
+            if (脚本步骤 == 2)
             {
                 // Move target is the grid-snapped cursor position, stored as separate x and y
                 // entries.
@@ -130,24 +130,24 @@ public class 编辑器 : MonoBehaviour
                 参数名称 = "移动方式（1-瞬移 2-缓慢移动（横纵）3-自动寻路（斜角））";
                 text.text = "请选择" + 参数名称 + "：" + 参数.ToString() + "(已保存)：" + string.Join("===", 保存列表.ToArray());
             }
-            if(缓存2脚本参数==3)
+            if(脚本步骤==3)
             {
                 保存列表.Add(参数.ToString());
                 text.text = "已创建" + string.Join("===", 保存列表.ToArray());
-                缓存2脚本参数 = 0;
+                脚本步骤 = 0;
             }
         }
         if (number==1)
         {
             保存列表.Add("剧情");
             text.text = "已创建，请在文档中输入文本" + string.Join("===", 保存列表.ToArray());
-            缓存2脚本参数 = 0;
+            脚本步骤 = 0;
         }
         // A finished action has set the counter to 0. Otherwise the counter moves on, and the next
         // confirm runs the next sub-step of the same action.
-        if(缓存2脚本参数!=0)
+        if(脚本步骤!=0)
         {
-            缓存2脚本参数 += 1;
+            脚本步骤 += 1;
         }
     }
     /// <summary>
@@ -197,18 +197,18 @@ public class 编辑器 : MonoBehaviour
                     default:
                         // A non-zero value picks an action from the menu on the prompt. With 0 and
                         // no action in progress, the list is exported and the edit ends.
-                        if(参数!=0&&缓存2脚本参数==0)
+                        if(参数!=0&&脚本步骤==0)
                         {
-                            缓存2脚本参数 = 1;
-                            缓存1 = 参数;
+                            脚本步骤 = 1;
+                            功能编号 = 参数;
                             // Each action starts a new "@" line so one trigger record can hold
                             // several actions.
                             保存列表.Add("\n@,");
                         }
-                        if (缓存2脚本参数 != 0)
+                        if (脚本步骤 != 0)
                         {
                             // Later confirms run the next sub-step of the chosen action.
-                            脚本(缓存1);
+                            脚本(功能编号);
                         }
                         else
                         {

@@ -25,7 +25,7 @@ public class 视角 : MonoBehaviour
     Vector2 startPhase;
     Vector3 data;
     Vector3 finalSpeed;
-    GameObject data1;
+    GameObject lastTarget;
     总控器 control;
     事件执行器 worker;
     void Start()
@@ -92,8 +92,8 @@ public class 视角 : MonoBehaviour
         }
         // When the follow target changes, the tracking state resets so the first frame adds no
         // speed.
-        if(data1!=跟随对象){
-            data1=跟随对象;
+        if(lastTarget!=跟随对象){
+            lastTarget=跟随对象;
             data=newPosition;
         }
         else{

@@ -10,13 +10,13 @@ public class 输入密码 : MonoBehaviour
     public int password;
     public string 名字;
     string number = "";
-    bool a;
+    bool shown;
     TextMesh text;
     public AudioClip[] music;
     GameObject child;
     AudioSource audio;
     int chosen;
-    事件执行器 controll;
+    事件执行器 worker;
     void Start()
     {
         audio = GetComponent<AudioSource>();
@@ -27,39 +27,39 @@ public class 输入密码 : MonoBehaviour
     void Update()
     {
         // First frame after being enabled shows the box and the digit cursor.
-        if (!a)
+        if (!shown)
         {
-            a = true;
+            shown = true;
             GetComponent<Renderer>().enabled = true;
             child.SetActive(true);
         }
 
         if (Input.GetKeyDown(KeyCode.Space)&&number!="")
         {
-            controll = GameObject.Find(名字).GetComponent<事件执行器>();
+            worker = GameObject.Find(名字).GetComponent<事件执行器>();
             // Records 1 for a match and 0 otherwise in the named runner's root, then resumes that
             // runner and disables itself.
             if (int.TryParse(number, out int value) && value == password)
             {
-                System.Array.Resize(ref controll.root, controll.root.Length + 1);
-                controll.root[^1] = 1;
+                System.Array.Resize(ref worker.root, worker.root.Length + 1);
+                worker.root[^1] = 1;
                 audio.clip = music[2];
                 audio.Play();
             }
             else
             {
-                System.Array.Resize(ref controll.root, controll.root.Length + 1);
-                controll.root[^1] = 0;
+                System.Array.Resize(ref worker.root, worker.root.Length + 1);
+                worker.root[^1] = 0;
                 audio.clip = music[3];
                 audio.Play();
             }
             number = string.Empty;
             text.text = string.Empty;
-            controll.work = true;
+            worker.work = true;
             GetComponent<Renderer>().enabled = false;
             enabled = false;
             child.SetActive(false);
-            a = false;
+            shown = false;
         }
 
         if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S))
