@@ -7,7 +7,6 @@ public class 场景脚本 : MonoBehaviour
 {
 
     public string[] dothing;
-    string data1;
 
     // Update is called once per frame
     void Update()

@@ -77,7 +77,7 @@ public class EventTests : Game
         Assert.True(Until(() => Said == "石像：你从左边来"));
     }
 
-    /// <summary>T2: a &lt;choose&gt; of three, then 密码,12, then a text.</summary>
+    /// <summary>Scene 0's third trigger: a &lt;choose&gt; of three, then 密码,12, then a text.</summary>
     void Choose(int downs)
     {
         NewGame();
